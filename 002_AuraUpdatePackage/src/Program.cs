@@ -149,7 +149,7 @@ namespace AuraUpdatePackage
         /// Root of the system drive, for example "C:\\". Install_LS_Service uses it, while other
         /// methods use a fixed C: drive.
         /// </summary>
-        string OSDirectory = Path.GetPathRoot(Environment.SystemDirectory).ToString();
+        string OSDirectory = Path.GetPathRoot(Environment.SystemDirectory + Path.DirectorySeparatorChar).ToString();
         public void UninstallOldNBDTHal()
         {
             if (Directory.Exists(path + "NBDTHal\\UninstallNBDTHal"))

@@ -21,7 +21,8 @@ namespace Tests
             return folder;
         }
 
-        /// <summary>Runs exe in workFolder with the given variables set (null removes one); returns its exit code and output.</summary>
+        /// <summary>Runs exe in workFolder with the given variables set (null removes one); returns its exit code and output.
+        /// One that runs over two minutes is killed.</summary>
         public static (int Code, string Output) Run(string exe, string args, string workFolder, IDictionary<string, string> variables)
         {
             var start = new ProcessStartInfo(exe, args)
@@ -37,9 +38,11 @@ namespace Tests
             }
             using (Process process = Process.Start(start))
             {
-                string output = process.StandardOutput.ReadToEnd();
+                var output = process.StandardOutput.ReadToEndAsync();
+                // A run that hangs is killed, and its exit code then isn't 0.
+                if (!process.WaitForExit(120000)) process.Kill();
                 process.WaitForExit();
-                return (process.ExitCode, output);
+                return (process.ExitCode, output.Result);
             }
         }
     }

@@ -40,14 +40,27 @@ namespace Tests
             return Programs.NewFolder();
         }
 
-        static string Update(string folder, string args, string keyboard)
+        static string Update(string folder, string args, string keyboard, string package = null)
         {
-            var (code, output) = Programs.Run(Path.Combine(Package, "AuraUpdatePackage.exe"), args, folder, new Dictionary<string, string>
+            var (code, output) = Programs.Run(Path.Combine(package ?? Package, "AuraUpdatePackage.exe"), args, folder, new Dictionary<string, string>
             {
                 { "MONO_IOMAP", "all" }, { "LD_LIBRARY_PATH", Path.Combine(Package, "LightingService") }, { "KEYBOARD_TYPE", keyboard }
             });
             Assert.Equal(0, code);
             return output;
+        }
+
+        // A copy of the package that lacks one of its files.
+        static string PackageWithout(string name)
+        {
+            string copy = Programs.NewFolder();
+            foreach (string file in Directory.GetFiles(Package, "*", SearchOption.AllDirectories))
+            {
+                string target = copy + file.Substring(Package.Length);
+                Directory.CreateDirectory(Path.GetDirectoryName(target));
+                if (Path.GetFileName(file) != name) File.Copy(file, target);
+            }
+            return copy;
         }
 
         static bool Key(RegistryKey hive, string name)
@@ -94,6 +107,22 @@ namespace Tests
             AssertEverythingInstalled(folder);
             Assert.True(Present(folder, Service + @"script\comet.eft"));
             Assert.True(Present(folder, Service + @"script\rainbow_comet.eft"));
+        }
+
+        [Fact]
+        public void ADeviceWhoseSetupIsMissingFailsItsCheckInBothModes()
+        {
+            const string Mouse = "{68AB32E8-9C2B-4494-9921-E4E68F8B32A5}";
+            string folder = Fresh();
+            string package = PackageWithout("AacMouseSetup.exe");
+            string passes = Passes.Replace(Mouse + " Check PASS", Mouse + " Check FAIL");
+            Assert.Equal(passes, Update(folder, "", "2", package));
+
+            // A class key that the device left behind, which its missing setup can't remove.
+            Registry.ClassesRoot.CreateSubKey(@"WOW6432Node\CLSID\" + Mouse).Close();
+            string uninstalls = string.Concat(Plugins.Keys.Skip(1).Select(guid => "Uninstall " + guid + (guid == Mouse ? " Check FAIL\n" : " Check PASS\n")));
+            Assert.Equal(uninstalls + "Kill file\n" + passes, Update(folder, "-ALU", "2", package));
+            Assert.False(Present(folder, Plugins[Mouse]));
         }
 
         [Fact]

@@ -27,18 +27,17 @@ namespace AuraUpdatePackage
                     Count = 0;
                     for (int j = 0; j < GuidList.Length; j++)
                     {
-                        // Loops with no attempt cap until the 32-bit CLSID entry for this device
-                        // is gone. On the first pass (Count 0) it runs the registered
+                        // Loops, at most five passes, until the 32-bit CLSID entry for this device
+                        // is gone. On even passes (Count 0, 2, 4) it runs the registered
                         // UninstallString if there is one. Otherwise it falls back to uninstall,
                         // install, uninstall through the bundled setup, which leaves a fresh
-                        // UninstallString for the next pass. Count is then reset, so the two
-                        // methods alternate.
-                        while (obj.GetHalx86registry(GuidList[j]) != false)
+                        // UninstallString for the next pass, so the two methods alternate.
+                        while (obj.GetHalx86registry(GuidList[j]) != false && Count < 5)
                         {
                             System.Threading.Thread.Sleep(500);
                             // GetHalregistry is called again here rather than cached, because the
                             // previous pass may have changed or removed the entry.
-                            if (!obj.GetHalregistry(GuidList[j]).Equals("NULL") && Count < 1)
+                            if (!obj.GetHalregistry(GuidList[j]).Equals("NULL") && Count % 2 < 1)
                             {
                                 obj.uninstall_Hal(obj.GetHalregistry(GuidList[j]));
                             }
@@ -47,13 +46,12 @@ namespace AuraUpdatePackage
                                 obj.UninstallDeviceHal(GuidList[j]);
                                 obj.InstallDeviceHal(GuidList[j]); 
                                 obj.UninstallDeviceHal(GuidList[j]); 
-                                Count = 0;
                             }
                             System.Threading.Thread.Sleep(500);
                             Count++;
                         }
                         Count = 0;
-                        Console.WriteLine("Uninstall " + GuidList[j] + " Check PASS");
+                        Console.WriteLine("Uninstall " + GuidList[j] + (obj.GetHalx86registry(GuidList[j]) ? " Check FAIL" : " Check PASS"));
                     }
                     // Removes the lighting service package through msiexec before running the
                     // service setup's own uninstall.
@@ -75,6 +73,7 @@ namespace AuraUpdatePackage
                     Count = 0;
                     for (int j = 0; j < GuidList.Length; j++)
                     {
+                        Count = 0;
                         obj.uninstall_Hal(obj.GetHalregistry(GuidList[j]));
                         // When no uninstall entry exists, one install followed by an uninstall
                         // through the new entry runs first, so the real install below starts from
@@ -88,9 +87,7 @@ namespace AuraUpdatePackage
                         obj.InstallDeviceHal(GuidList[j]);
                         System.Threading.Thread.Sleep(500);
                         Count++;
-                        // Count is not reset for each device, so the 5-attempt limit is counted
-                        // across the whole device loop, not per device. The PASS line prints
-                        // whether or not the check succeeded.
+                        // Count is reset for each device, so each gets up to five attempts.
                         while (obj.IsHalExisted(GuidList[j]) == false && Count < 5)
                         {
                             obj.uninstall_Hal(obj.GetHalregistry(GuidList[j]));
@@ -99,7 +96,7 @@ namespace AuraUpdatePackage
                             System.Threading.Thread.Sleep(500);
                             Count++;
                         }
-                        Console.WriteLine(GuidList[j] + " Check PASS");
+                        Console.WriteLine(GuidList[j] + (obj.IsHalExisted(GuidList[j]) ? " Check PASS" : " Check FAIL"));
                     }
                 }
             }
@@ -119,6 +116,7 @@ namespace AuraUpdatePackage
                 Count = 0;
                 for (int j = 0;j < GuidList.Length; j ++)
                 {
+                    Count = 0;
                     obj.uninstall_Hal(obj.GetHalregistry(GuidList[j]));
                     System.Threading.Thread.Sleep(500);
                     obj.InstallDeviceHal(GuidList[j]);
@@ -132,7 +130,7 @@ namespace AuraUpdatePackage
                         System.Threading.Thread.Sleep(500);
                         Count++;
                     }
-                    Console.WriteLine(GuidList[j] + " Check PASS");
+                    Console.WriteLine(GuidList[j] + (obj.IsHalExisted(GuidList[j]) ? " Check PASS" : " Check FAIL"));
                 }
             }
 

@@ -191,10 +191,18 @@ namespace AuraUpdatePackage
                 try
                 {
                     // The existing service executable is removed before the silent setup runs.
-                    // File.Delete does not throw when the file is already absent.
+                    // File.Delete does not throw when the file is already absent. When the file
+                    // can't be deleted, for example while the service runs, the setup still runs.
                     if (Directory.Exists(OSDirectory + "Program Files (x86)\\LightingService"))
                     {
-                        File.Delete(OSDirectory + "Program Files (x86)\\LightingService\\LightingService.exe");
+                        try
+                        {
+                            File.Delete(OSDirectory + "Program Files (x86)\\LightingService\\LightingService.exe");
+                        }
+                        catch (Exception)
+                        {
+                            Console.WriteLine("Delete EXE FAIL");
+                        }
                     }
                     Process proc = new Process
                     {

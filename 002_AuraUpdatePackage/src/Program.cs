@@ -479,14 +479,17 @@ namespace AuraUpdatePackage
             {
                 var key64 = RegistryKey.OpenBaseKey(RegistryHive.ClassesRoot, RegistryView.Registry64);
                 RegistryKey curUninstallKey = key64.OpenSubKey("CLSID\\{9C9E903E-BBC7-4A0E-8326-ED6AC85B9FCC}\\Instance\\{E9BBD754-6CF4-492E-BA89-782177A2771B}\\Instance\\");
+                key64.Close();
                 // curUninstallKey is null when the parent path is absent. The resulting
                 // NullReferenceException lands in the catch and also yields "NULL".
                 RegistryKey key = curUninstallKey.OpenSubKey(GUID, true);
+                curUninstallKey.Close();
                 if (key == null)
                 {
                     return "NULL";
                 }
                 UninstallString = key.GetValue("UninstallString").ToString();
+                key.Close();
                 return UninstallString;
             }
             catch (Exception)
@@ -530,6 +533,7 @@ namespace AuraUpdatePackage
                 }
                 else
                 {
+                    key.Close();
                     return true;
                 }
             }

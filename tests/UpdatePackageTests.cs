@@ -28,6 +28,7 @@ namespace Tests
             { "{D351ED35-CF17-4D9F-8202-E96D07479E1F}", @"C:\Program Files\BRIVERIA\AacTerminalHal\AacStripBusHal_x86.dll" },
         };
         static readonly string Passes = string.Concat(Plugins.Keys.Skip(1).Select(guid => guid + " Check PASS\n"));
+        static readonly string Uninstalls = string.Concat(Plugins.Keys.Skip(1).Select(guid => "Uninstall " + guid + " Check PASS\n"));
 
         // Mono reads MONO_REGISTRY_PATH when this process first opens the registry; the programs inherit it.
         static UpdatePackageTests() => Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", RegistryFolder);
@@ -102,8 +103,7 @@ namespace Tests
         {
             string folder = Fresh();
             Update(folder, "", "3");
-            string uninstalls = string.Concat(Plugins.Keys.Skip(1).Select(guid => "Uninstall " + guid + " Check PASS\n"));
-            Assert.Equal(uninstalls + "Kill file\n" + Passes, Update(folder, "-ALU", "2"));
+            Assert.Equal(Uninstalls + "Kill file\n" + Passes, Update(folder, "-ALU", "2"));
             AssertEverythingInstalled(folder);
             Assert.True(Present(folder, Service + @"script\comet.eft"));
             Assert.True(Present(folder, Service + @"script\rainbow_comet.eft"));
@@ -120,7 +120,7 @@ namespace Tests
 
             // A class key that the device left behind, which its missing setup can't remove.
             Registry.ClassesRoot.CreateSubKey(@"WOW6432Node\CLSID\" + Mouse).Close();
-            string uninstalls = string.Concat(Plugins.Keys.Skip(1).Select(guid => "Uninstall " + guid + (guid == Mouse ? " Check FAIL\n" : " Check PASS\n")));
+            string uninstalls = Uninstalls.Replace(Mouse + " Check PASS", Mouse + " Check FAIL");
             Assert.Equal(uninstalls + "Kill file\n" + passes, Update(folder, "-ALU", "2", package));
             Assert.False(Present(folder, Plugins[Mouse]));
         }

@@ -7,7 +7,7 @@ namespace Tests
     public class CheckkbTests
     {
         const string Scripts = @"C:\Program Files (x86)\LightingService\script\";
-        static readonly string Checkkb = Path.Combine(Programs.Output("001_checkkb"), "checkkb.exe");
+        static readonly string Checkkb = Path.Combine(Programs.Output("checkkb"), "checkkb.exe");
 
         // A fresh working folder holding the two lighting scripts under their literal C: names.
         static string FolderWithScripts()

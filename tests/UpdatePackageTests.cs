@@ -13,7 +13,7 @@ namespace Tests
         const string NBDTGuid = "{3F49AD29-52D9-46A5-A608-203D54E7D12A}";
         const string InstanceList = @"CLSID\{9C9E903E-BBC7-4A0E-8326-ED6AC85B9FCC}\Instance\{E9BBD754-6CF4-492E-BA89-782177A2771B}\Instance\";
         const string Service = @"C:\Program Files (x86)\LightingService\";
-        static readonly string Package = Programs.Output("002_AuraUpdatePackage");
+        static readonly string Package = Programs.Output("AuraUpdatePackage");
         static readonly string RegistryFolder = Programs.NewFolder();
 
         // Each plug-in and the DLL file that IsHalFileExisted checks for it; the six devices follow NBDT.

@@ -587,25 +587,25 @@ namespace AuraUpdatePackage
         public bool IsHalExisted(string GUID)
         {
             string path = @"CLSID\{9C9E903E-BBC7-4A0E-8326-ED6AC85B9FCC}\Instance\{E9BBD754-6CF4-492E-BA89-782177A2771B}\Instance\";
-            string x64path = @"WOW6432Node\CLSID\{9C9E903E-BBC7-4A0E-8326-ED6AC85B9FCC}\Instance\{E9BBD754-6CF4-492E-BA89-782177A2771B}\Instance\";
+            string x86path = @"WOW6432Node\CLSID\{9C9E903E-BBC7-4A0E-8326-ED6AC85B9FCC}\Instance\{E9BBD754-6CF4-492E-BA89-782177A2771B}\Instance\";
             string CLPath = @"CLSID\";
-            string x64_CLPath = @"WOW6432Node\CLSID\";
+            string x86_CLPath = @"WOW6432Node\CLSID\";
             RegistryKey HalKey = Registry.ClassesRoot.OpenSubKey(path + GUID, true);
             if (HalKey != null)
             {
                 HalKey.Close();
-                RegistryKey key64_HalKey = Registry.ClassesRoot.OpenSubKey(x64path + GUID, true);
-                if (key64_HalKey != null)
+                RegistryKey x86_HalKey = Registry.ClassesRoot.OpenSubKey(x86path + GUID, true);
+                if (x86_HalKey != null)
                 {
-                    key64_HalKey.Close();
+                    x86_HalKey.Close();
                     RegistryKey CLKey = Registry.ClassesRoot.OpenSubKey(CLPath + GUID, true);
                     if (CLKey != null)
                     {
                         CLKey.Close();
-                        RegistryKey key64_CLKey = Registry.ClassesRoot.OpenSubKey(x64_CLPath + GUID, true);
-                        if (key64_CLKey != null)
+                        RegistryKey x86_CLKey = Registry.ClassesRoot.OpenSubKey(x86_CLPath + GUID, true);
+                        if (x86_CLKey != null)
                         {
-                            key64_CLKey.Close();
+                            x86_CLKey.Close();
                             if (IsHalFileExisted(GUID) == true)
                             {
                                 return true;

@@ -70,7 +70,6 @@ namespace AuraUpdatePackage
                     } while (obj.IsHalExisted(NBDTGuid) == false && Count < 5);
                     obj.Install_LS_Service();
                     obj.CheckKB();
-                    Count = 0;
                     for (int j = 0; j < GuidList.Length; j++)
                     {
                         Count = 0;
@@ -113,7 +112,6 @@ namespace AuraUpdatePackage
                 } while (obj.IsHalExisted(NBDTGuid) == false && Count < 5);
                 obj.Install_LS_Service();
                 obj.CheckKB();
-                Count = 0;
                 for (int j = 0;j < GuidList.Length; j ++)
                 {
                     Count = 0;
@@ -147,7 +145,7 @@ namespace AuraUpdatePackage
         /// Root of the system drive, for example "C:\\". Install_LS_Service uses it, while other
         /// methods use a fixed C: drive.
         /// </summary>
-        string OSDirectory = Path.GetPathRoot(Environment.SystemDirectory + Path.DirectorySeparatorChar).ToString();
+        string OSDirectory = Path.GetPathRoot(Environment.SystemDirectory + Path.DirectorySeparatorChar);
         public void UninstallOldNBDTHal()
         {
             if (Directory.Exists(path + "NBDTHal\\UninstallNBDTHal"))

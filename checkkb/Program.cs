@@ -2,7 +2,6 @@ namespace checkkb
 {
     using System;
     using System.IO;
-    using System.Security.Cryptography;
 
     class Program
     {
